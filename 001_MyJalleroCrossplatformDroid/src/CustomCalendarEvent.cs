@@ -1,3 +1,5 @@
+[assembly: Xamarin.Forms.Dependency(typeof(MyJallero_Crossplatform.Droid.CustomCalendarEvent))]
+
 namespace MyJallero_Crossplatform.Droid
 {
     using System.Collections.Generic;

@@ -13,9 +13,10 @@ namespace MyJallero_Crossplatform.Data
         /// </summary>
         public const string URL_EVENT = "https://portal.example/EventAdmin/Details/";
         /// <summary>
-        /// Ends in "?" so RestService can append the query pairs directly.
+        /// Ends in "?" so RestService can append the query pairs directly. The environment
+        /// variable EVENTS_WEB_SERVICE, when set, points it at another service.
         /// </summary>
-        public const string URL_WEB_SERVICE = "https://eventsapi.example/api/event/get?";
+        public static string URL_WEB_SERVICE = System.Environment.GetEnvironmentVariable("EVENTS_WEB_SERVICE") ?? "https://eventsapi.example/api/event/get?";
         /// <summary>
         /// The URL_EXT_ values are paths joined onto URL; those ending in "handle=" expect a value
         /// appended after them.

@@ -11,7 +11,7 @@ namespace MyJallero_Crossplatform.Helpers
         /// </summary>
         public async void OpenDefaultBrowser(string url)
         {
-            var answer = await DisplayAlert("Open Browser", string.Format("Do you want to open\n{0}\nin external browser?", url), "Yes", "No");
+            var answer = await Application.Current.MainPage.DisplayAlert("Open Browser", string.Format("Do you want to open\n{0}\nin external browser?", url), "Yes", "No");
 
             if (answer)
             {
@@ -22,7 +22,7 @@ namespace MyJallero_Crossplatform.Helpers
 
         public async void OpenDefaultBrowser(string url, Label loadingMessage)
         {
-            var answer = await DisplayAlert("Open Browser", string.Format("Do you want to open\n{0}\nin external browser?", url), "Yes", "No");
+            var answer = await Application.Current.MainPage.DisplayAlert("Open Browser", string.Format("Do you want to open\n{0}\nin external browser?", url), "Yes", "No");
 
             if (answer)
             {

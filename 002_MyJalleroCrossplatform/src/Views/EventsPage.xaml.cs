@@ -228,7 +228,7 @@ namespace MyJallero_Crossplatform.Views
 
         /// <summary>
         /// Loads events from the REST service and keeps only those whose end date is not before
-        /// now. Called without await from the constructor, so it finishes after the page is built;
+        /// today. Called without await from the constructor, so it finishes after the page is built;
         /// until then lblLoading shows "Loading...".
         /// </summary>
         private async void PopulateTableWithData()
@@ -261,10 +261,10 @@ namespace MyJallero_Crossplatform.Views
                     // Only the date is kept, at midnight, so the time of day in EventEndTime does
                     // not affect the comparison.
                     var date = new DateTime(int.Parse(year), int.Parse(month), int.Parse(day), 0, 0, 0);
-                    var todayDate = DateTime.Now;
+                    var todayDate = DateTime.Today;
 
-                    // Compares that midnight with the current local time, including its time of
-                    // day.
+                    // Compares that midnight with today's midnight, so an event ending later
+                    // today is kept.
                     if (DateTime.Compare(date, todayDate) >= 0)
                     {
                         this.upcomingEvents.Add(upcomingEvents[i]);

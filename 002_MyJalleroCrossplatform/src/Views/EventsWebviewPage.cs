@@ -160,7 +160,8 @@ namespace MyJallero_Crossplatform.Views
 
         protected override bool OnBackButtonPressed()
         {
-            // Hardware back steps through web history first. Returning true keeps the page open.
+            // Hardware back steps through web history first, then pops this page. Returning true
+            // marks the press as handled, so NavigationPage does not pop a second page.
             if (webview.CanGoBack)
             {
                 webview.GoBack();
@@ -168,7 +169,7 @@ namespace MyJallero_Crossplatform.Views
             }
 
             Navigation.PopAsync();
-            return false;
+            return true;
         }
 
         private double height, width;

@@ -1,4 +1,3 @@
-using MyJallero_Crossplatform.Clients;
 using MyJallero_Crossplatform.Data;
 using MyJallero_Crossplatform.Interfaces;
 using Plugin.Settings;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Plugin.Connectivity;
-using Plugin.Connectivity.Abstractions;
 
 using Newtonsoft.Json;
 
@@ -177,8 +175,9 @@ namespace MyJallero_Crossplatform.Views {
                 // only the webview history moves back.
                 return true;
             } else {
+                // Returning true stops NavigationPage from popping a second page.
                 Navigation.PopAsync();
-                return false;
+                return true;
             }
 
         }

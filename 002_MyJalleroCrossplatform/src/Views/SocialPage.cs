@@ -2,7 +2,6 @@ using MyJallero_Crossplatform.Data;
 using MyJallero_Crossplatform.Helpers;
 using MyJallero_Crossplatform.Interfaces;
 using MyJallero_Crossplatform.Views;
-using Plugin.Connectivity;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;

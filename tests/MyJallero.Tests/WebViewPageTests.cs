@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using MyJallero_Crossplatform.Data;
+using MyJallero_Crossplatform.Views;
+using Xamarin.Forms;
+using Xunit;
+
+namespace MyJallero.Tests
+{
+    public class WebViewPageTests
+    {
+        [Fact]
+        public void PortalPageLinksAndBackLabel()
+        {
+            Phone.Start();
+            var contact = Phone.Tap("btnContactStack");
+            var page = Assert.IsType<MainWebviewPage>(Phone.Tap("btnFeedbackStack"));
+            Assert.Equal("https://intranet.example/Home/FeedBack", Phone.Address(page));
+
+            Phone.Answer = true;
+            Assert.False(Phone.FollowLink(page, "tel:0123456789"));
+            Assert.Equal(new[] { "Outbound Call" }, Phone.Alerts);
+            Assert.Equal("tel:0123456789", Phone.Browser);
+            Assert.False(Phone.FollowLink(page, "http://news.example/item"));
+            Assert.Equal("Open Browser", Phone.Alerts.Last());
+            Assert.Equal("http://news.example/item", Phone.Browser);
+            Assert.True(Phone.FollowLink(page, "https://intranet.example/Home/Other"));
+            Assert.Equal(2, Context.StartedIntents.Count);
+
+            Phone.Tap(Phone.LabelWithText(page, " < Back"));
+            Assert.Same(contact, Phone.Screen);
+        }
+
+        [Fact]
+        public void OnATabletACallLinkOnlyWarns()
+        {
+            Phone.Start(tablet: true);
+            Phone.Tap("btnContactStack");
+            var page = Phone.Tap("btnDutyManagerStack");
+
+            Phone.Answer = true;
+            Assert.False(Phone.FollowLink(page, "tel:0123456789"));
+            Assert.Equal(new[] { "WARNING" }, Phone.Alerts);
+            Assert.Empty(Context.StartedIntents);
+        }
+
+        static EventsWebviewPage OpenEvent(string start, string end)
+        {
+            Phone.Start();
+            var page = new EventsWebviewPage("Quiz Night", "Teams of four", "Canteen", start, end, "quiz%202027");
+            Phone.Screen.Navigation.PushAsync(page);
+            Assert.Same(page, Phone.Screen);
+            return page;
+        }
+
+        [Fact]
+        public void EventDetailsLinks()
+        {
+            var page = OpenEvent("2027-03-14T14:30:00+00:00", "2027-03-14T16:00:00+00:00");
+            var addEvent = Phone.LabelWithText(page, "Add Event");
+            Assert.Equal("https://my.eventportal.example/EventAdmin/Details/quiz%202027", Phone.Address(page));
+            Assert.True(addEvent.IsVisible);
+
+            Phone.Answer = false;
+            Assert.False(Phone.FollowLink(page, "https://elsewhere.example/page"));
+            Assert.Equal(new[] { "Open Browser" }, Phone.Alerts);
+            Assert.True(Phone.FollowLink(page, Phone.Address(page)));
+            Assert.True(addEvent.IsVisible);
+            Assert.True(Phone.FollowLink(page, "https://my.eventportal.example/EventAdmin/Index"));
+            Assert.False(addEvent.IsVisible);
+            Assert.Empty(Context.StartedIntents);
+        }
+
+        static long Millis(string utc) => DateTimeOffset.Parse(utc).ToUnixTimeMilliseconds();
+
+        [Fact]
+        public void AddEventOpensTheCalendarEditorFilledIn()
+        {
+            var page = OpenEvent("2027-03-14T14:30:00+00:00", "2027-03-14T16:00:00+00:00");
+            Phone.Answer = false;
+            Phone.Tap(Phone.LabelWithText(page, "Add Event"));
+            Assert.Equal(new[] { "Add Event" }, Phone.Alerts);
+            Assert.Empty(Context.StartedIntents);
+
+            Phone.Answer = true;
+            Phone.Tap(Phone.LabelWithText(page, "Add Event"));
+            var intent = Assert.Single(Context.StartedIntents);
+            Assert.Equal(Intent.ActionEdit, intent.Action);
+            Assert.Equal("vnd.android.cursor.item/event", intent.Type);
+            Assert.Equal("Quiz Night", intent.Extras.GetString("title"));
+            Assert.Equal("Teams of four", intent.Extras.GetString("description"));
+            Assert.Equal("Canteen", intent.Extras.GetString("eventLocation"));
+            // The code subtracts an hour from both times.
+            Assert.InRange((long)intent.Extras.Get("beginTime") - Millis("2027-03-14T13:30:00Z"), 0, 60000);
+            Assert.InRange((long)intent.Extras.Get("endTime") - Millis("2027-03-14T15:00:00Z"), 0, 60000);
+        }
+
+        [Fact]
+        public void AnHourBeforeMidnightRollsBackADay()
+        {
+            Phone.Start();
+            DependencyService.Get<ICustomCalendarEvent>().AddEventToCalendar("Early", "", "",
+                new List<string> { "2027-03-01", "00:15" }, new List<string> { "2027-03-01", "01:15" });
+
+            var intent = Assert.Single(Context.StartedIntents);
+            Assert.InRange((long)intent.Extras.Get("beginTime") - Millis("2027-02-28T23:15:00Z"), 0, 60000);
+            Assert.InRange((long)intent.Extras.Get("endTime") - Millis("2027-03-01T00:15:00Z"), 0, 60000);
+        }
+    }
+}
