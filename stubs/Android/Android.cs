@@ -116,7 +116,7 @@ namespace Android.Content
             if (intent.Component != null && typeof(Android.App.Activity).IsAssignableFrom(intent.Component))
             {
                 var activity = (Android.App.Activity)Activator.CreateInstance(intent.Component);
-                activity.Create(intent);
+                activity.Create();
                 return;
             }
 
@@ -164,13 +164,11 @@ namespace Android.App
 
     public class Activity : Context
     {
-        public Intent Intent { get; private set; }
         public bool IsFinishing { get; private set; }
 
-        internal void Create(Intent intent)
+        internal void Create()
         {
             Looper.PrepareMainLooper();
-            Intent = intent;
             OnCreate(null);
         }
 
