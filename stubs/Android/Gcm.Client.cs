@@ -69,13 +69,9 @@ namespace Gcm.Client
 
         internal void Handle(Context context, Intent intent)
         {
-            var registrationId = intent.Extras.GetString("registration_id");
-            if (intent.Action.EndsWith("REGISTRATION") && registrationId != null)
-                OnRegistered(context, registrationId);
-            else if (intent.Action.EndsWith("REGISTRATION"))
-                OnUnRegistered(context, intent.Extras.GetString("unregistered"));
-            else if (intent.Extras.GetString("error") != null)
-                OnError(context, intent.Extras.GetString("error"));
+            // The stand-in only registers and delivers messages; it never unregisters or fails.
+            if (intent.Action.EndsWith("REGISTRATION"))
+                OnRegistered(context, intent.Extras.GetString("registration_id"));
             else
                 OnMessage(context, intent);
         }
