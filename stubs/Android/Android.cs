@@ -20,6 +20,7 @@ namespace Android.OS
     public sealed class Looper : SynchronizationContext
     {
         private readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
+        private bool quit;
 
         public static Looper MainLooper { get; private set; }
 
@@ -28,17 +29,23 @@ namespace Android.OS
         /// <summary>Makes the calling thread the app's main thread, as the app's process starts.</summary>
         internal static void PrepareMainLooper()
         {
-            if (MainLooper?.Thread != Thread.CurrentThread) MainLooper = new Looper();
+            if (MainLooper?.Thread != Thread.CurrentThread || MainLooper.quit) MainLooper = new Looper();
             SetSynchronizationContext(MainLooper);
         }
 
-        public override void Post(SendOrPostCallback callback, object state) => queue.Add(() => callback(state));
+        public override void Post(SendOrPostCallback callback, object state)
+        {
+            if (!quit) queue.Add(() => callback(state));
+        }
+
+        /// <summary>Ends the queue, as the app's process ends: work still waiting or posted later never runs.</summary>
+        public void Quit() => quit = true;
 
         /// <summary>Runs the posted work on the calling (main) thread for that long.</summary>
         public void RunFor(TimeSpan time)
         {
             var end = DateTime.UtcNow + time;
-            while (end > DateTime.UtcNow && queue.TryTake(out var work, end - DateTime.UtcNow))
+            while (!quit && end > DateTime.UtcNow && queue.TryTake(out var work, end - DateTime.UtcNow))
             {
                 work();
             }

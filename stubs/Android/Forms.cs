@@ -1,11 +1,15 @@
 // Stand-in for Xamarin.Forms' Android platform (Xamarin.Forms.Platform.Android): Forms.Init with
 // its platform services, and FormsApplicationActivity doing the renderers' part for the pages on
 // screen (platform enabled, laid out at the display's size in dp, appearing and disappearing),
-// showing alerts as printed dialogs and passing on the back key.
+// showing alerts as printed dialogs and passing on the back key, and the web view renderer's part
+// (loading addresses, the web history, going back). Pages are not fetched: only addresses are kept.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -129,6 +133,9 @@ namespace Xamarin.Forms.Platform.Android
             };
         }
 
+        static IEnumerable<WebView> WebViews(Element element) =>
+            ((IElementController)element).LogicalChildren.SelectMany(WebViews).Concat(new[] { element }.OfType<WebView>());
+
         void Show(Page page)
         {
             if (page == null) return;
@@ -140,7 +147,84 @@ namespace Xamarin.Forms.Platform.Android
                 Track(navigation, nameof(NavigationPage.CurrentPage), () => navigation.CurrentPage);
                 Show(navigation.CurrentPage);
             }
+            else foreach (var webView in WebViews(page))
+            {
+                WebViewRenderer.Attach(webView);
+            }
             page.SendAppearing();
+        }
+    }
+
+    /// <summary>
+    /// A web view on screen: loads its Source address (Navigating, then, unless a handler cancels
+    /// it, the web history and Navigated once the main thread gets to it) and goes back through
+    /// that history.
+    /// </summary>
+    public class WebViewRenderer
+    {
+        static readonly ConditionalWeakTable<WebView, WebViewRenderer> Renderers = new ConditionalWeakTable<WebView, WebViewRenderer>();
+
+        readonly WebView webView;
+        readonly List<string> history = new List<string>();
+
+        WebViewRenderer(WebView webView)
+        {
+            this.webView = webView;
+            webView.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == WebView.SourceProperty.PropertyName && Address != history.LastOrDefault()) Load(Address);
+            };
+            webView.GoBackRequested += (s, e) => GoBack();
+        }
+
+        internal static void Attach(WebView webView)
+        {
+            if (Renderers.TryGetValue(webView, out _)) return;
+            var renderer = new WebViewRenderer(webView);
+            Renderers.Add(webView, renderer);
+            renderer.Load(renderer.Address);
+        }
+
+        /// <summary>The user taps a link to the address in a web view on screen; true when the web view goes there.</summary>
+        public static bool FollowLink(WebView webView, string url)
+        {
+            if (!Renderers.TryGetValue(webView, out var renderer)) throw new InvalidOperationException("The web view is not on screen.");
+            return renderer.Load(url);
+        }
+
+        string Address => ((UrlWebViewSource)webView.Source).Url;
+
+        IWebViewController Controller => webView;
+
+        bool Load(string url)
+        {
+            var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, new UrlWebViewSource { Url = url }, url);
+            Controller.SendNavigating(navigating);
+            if (navigating.Cancel) return false;
+            history.Add(url);
+            Show(WebNavigationEvent.NewPage);
+            return true;
+        }
+
+        void GoBack()
+        {
+            if (history.Count < 2) return;
+            history.RemoveAt(history.Count - 1);
+            Show(WebNavigationEvent.Back);
+        }
+
+        /// <summary>The last address of the history is the web view's page; its loading ends later on the main thread.</summary>
+        void Show(WebNavigationEvent navigationEvent)
+        {
+            var url = history[history.Count - 1];
+            webView.Source = url;
+            Controller.CanGoBack = history.Count > 1;
+            var source = webView.Source;
+            Looper.MainLooper.Post(_ =>
+            {
+                Console.WriteLine("[WebView] " + url);
+                Controller.SendNavigated(new WebNavigatedEventArgs(navigationEvent, source, url, WebNavigationResult.Success));
+            }, null);
         }
     }
 }

@@ -26,6 +26,8 @@ namespace MyJallero.Tests
 
         public static MainActivity Start(bool tablet = false)
         {
+            // The app's earlier run ends: what it left on the main thread's queue never runs.
+            Android.OS.Looper.MainLooper?.Quit();
             Resources.System = tablet ? Resources.Display(1600, 2560, 2.0f) : Resources.Phone();
             Context.StartedIntents.Clear();
             NotificationManager.Posted.Clear();
@@ -71,12 +73,8 @@ namespace MyJallero.Tests
         public static string Address(Page page) => ((UrlWebViewSource)WebView(page).Source).Url;
 
         /// <summary>A link tapped in the page's web view; true when the web view goes ahead.</summary>
-        public static bool FollowLink(Page page, string url)
-        {
-            var args = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, new UrlWebViewSource { Url = url }, url);
-            ((IWebViewController)WebView(page)).SendNavigating(args);
-            return !args.Cancel;
-        }
+        public static bool FollowLink(Page page, string url) =>
+            Xamarin.Forms.Platform.Android.WebViewRenderer.FollowLink(WebView(page), url);
 
         /// <summary>The address the last intent for another app (browser, dialer) was given.</summary>
         public static string Browser => Context.StartedIntents.LastOrDefault()?.Data;

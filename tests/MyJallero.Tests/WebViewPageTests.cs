@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
 using MyJallero_Crossplatform.Data;
+using MyJallero_Crossplatform.Droid;
 using MyJallero_Crossplatform.Views;
 using Xamarin.Forms;
 using Xunit;
@@ -18,6 +19,8 @@ namespace MyJallero.Tests
             var contact = Phone.Tap("btnContactStack");
             var page = Assert.IsType<MainWebviewPage>(Phone.Tap("btnFeedbackStack"));
             Assert.Equal("https://intranet.example/Home/FeedBack", Phone.Address(page));
+            var loading = Phone.LabelWithText(page, "Loading...");
+            Phone.WaitFor(() => !loading.IsVisible);
 
             Phone.Answer = true;
             Assert.False(Phone.FollowLink(page, "tel:0123456789"));
@@ -28,7 +31,12 @@ namespace MyJallero.Tests
             Assert.Equal("http://news.example/item", Phone.Browser);
             Assert.True(Phone.FollowLink(page, "https://intranet.example/Home/Other"));
             Assert.Equal(2, Context.StartedIntents.Count);
+            Assert.True(Phone.WebView(page).CanGoBack);
 
+            Phone.Tap(Phone.LabelWithText(page, " < Back"));
+            Assert.Same(page, Phone.Screen);
+            Assert.Equal("https://intranet.example/Home/FeedBack", Phone.Address(page));
+            Phone.WaitFor(() => !loading.IsVisible);
             Phone.Tap(Phone.LabelWithText(page, " < Back"));
             Assert.Same(contact, Phone.Screen);
         }
@@ -49,6 +57,7 @@ namespace MyJallero.Tests
         static EventsWebviewPage OpenEvent(string start, string end)
         {
             Phone.Start();
+            Phone.Tap("btnSocialStack");
             var page = new EventsWebviewPage("Quiz Night", "Teams of four", "Canteen", start, end, "quiz%202027");
             Phone.Screen.Navigation.PushAsync(page);
             Assert.Same(page, Phone.Screen);
@@ -71,6 +80,24 @@ namespace MyJallero.Tests
             Assert.True(Phone.FollowLink(page, "https://my.eventportal.example/EventAdmin/Index"));
             Assert.False(addEvent.IsVisible);
             Assert.Empty(Context.StartedIntents);
+        }
+
+        [Fact]
+        public void BackKeyStepsThroughTheEventWebHistoryThenLeaves()
+        {
+            var page = OpenEvent("2027-03-14T14:30:00+00:00", "2027-03-14T16:00:00+00:00");
+            var details = Phone.Address(page);
+            var stack = page.Navigation.NavigationStack.Count;
+            Assert.True(Phone.FollowLink(page, "https://my.eventportal.example/EventAdmin/Index"));
+
+            var activity = (MainActivity)Forms.Context;
+            activity.OnBackPressed();
+            Assert.Same(page, Phone.Screen);
+            Assert.Equal(details, Phone.Address(page));
+            activity.OnBackPressed();
+            Assert.IsType<SocialPage>(Phone.Screen);
+            Assert.Equal(stack - 1, Phone.Screen.Navigation.NavigationStack.Count);
+            Assert.False(activity.IsFinishing);
         }
 
         static long Millis(string utc) => DateTimeOffset.Parse(utc).ToUnixTimeMilliseconds();
