@@ -196,11 +196,17 @@ namespace Xamarin.Forms.Platform.Android
 
         IWebViewController Controller => webView;
 
+        /// <summary>A page starts loading; false when a Navigating handler cancels it.</summary>
+        bool Navigating(WebNavigationEvent navigationEvent, string url)
+        {
+            var navigating = new WebNavigatingEventArgs(navigationEvent, new UrlWebViewSource { Url = url }, url);
+            Controller.SendNavigating(navigating);
+            return !navigating.Cancel;
+        }
+
         bool Load(string url)
         {
-            var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, new UrlWebViewSource { Url = url }, url);
-            Controller.SendNavigating(navigating);
-            if (navigating.Cancel) return false;
+            if (!Navigating(WebNavigationEvent.NewPage, url)) return false;
             history.Add(url);
             Show(WebNavigationEvent.NewPage);
             return true;
@@ -208,7 +214,7 @@ namespace Xamarin.Forms.Platform.Android
 
         void GoBack()
         {
-            if (history.Count < 2) return;
+            if (history.Count < 2 || !Navigating(WebNavigationEvent.Back, history[history.Count - 2])) return;
             history.RemoveAt(history.Count - 1);
             Show(WebNavigationEvent.Back);
         }

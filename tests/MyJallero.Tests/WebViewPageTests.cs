@@ -89,11 +89,13 @@ namespace MyJallero.Tests
             var details = Phone.Address(page);
             var stack = page.Navigation.NavigationStack.Count;
             Assert.True(Phone.FollowLink(page, "https://my.eventportal.example/EventAdmin/Index"));
+            Assert.False(Phone.LabelWithText(page, "Add Event").IsVisible);
 
             var activity = (MainActivity)Forms.Context;
             activity.OnBackPressed();
             Assert.Same(page, Phone.Screen);
             Assert.Equal(details, Phone.Address(page));
+            Assert.True(Phone.LabelWithText(page, "Add Event").IsVisible);
             activity.OnBackPressed();
             Assert.IsType<SocialPage>(Phone.Screen);
             Assert.Equal(stack - 1, Phone.Screen.Navigation.NavigationStack.Count);
