@@ -42,18 +42,13 @@ namespace MyJallero_Crossplatform.Droid
             Context context = Xamarin.Forms.Forms.Context;
             Intent calenderIntent = new Intent(Intent.ActionEdit);
 
-            // Both calendars use GMT, so the wall-clock values below are read as GMT, not
-            // device-local time.
-            Calendar calenderStartTime = Calendar.GetInstance(TimeZone.GetTimeZone("GMT"));
-            Calendar calenderEndTime = Calendar.GetInstance(TimeZone.GetTimeZone("GMT"));
+            // Both calendars use the device's time zone, so the wall-clock values below are read
+            // as device-local time.
+            Calendar calenderStartTime = Calendar.GetInstance(TimeZone.Default);
+            Calendar calenderEndTime = Calendar.GetInstance(TimeZone.Default);
            
             SplitDateTime(startDateTime[0], startDateTime[1], true);
             SplitDateTime(endDateTime[0], endDateTime[1], false);
-
-            // Subtracting one hour turns 14:30 into 13:30 GMT; an hour of 0 becomes -1, which the
-            // lenient calendar rolls back into the previous day.
-            this.startHours = this.startHours - 1; // Android API problem
-            this.endHours = this.endHours - 1; // Android API problem
 
             // Java's Calendar counts months from zero, so March (3) is passed as 2.
             this.startMonth = this.startMonth - 1; // Android API problem
@@ -62,11 +57,12 @@ namespace MyJallero_Crossplatform.Droid
             this.endMonth = this.endMonth - 1; // Android API problem
             var endDateMonth = this.endMonth;
 
-            // Set leaves seconds and milliseconds from the current time, so the millisecond values
-            // can differ by up to a minute between calls.
+            // Cleared first, as Set leaves the current time's seconds and milliseconds.
+            calenderStartTime.Clear();
             calenderStartTime.Set(startYear, startDateMonth, startDay, startHours, startMinutes);
             long startTime = calenderStartTime.TimeInMillis;
 
+            calenderEndTime.Clear();
             calenderEndTime.Set(endYear, endDateMonth, endDay, endHours, endMinutes);
             long endTime = calenderEndTime.TimeInMillis;
 

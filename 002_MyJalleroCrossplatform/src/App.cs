@@ -20,7 +20,9 @@ namespace MyJallero_Crossplatform {
             } else {
                 //ie: "other,https://site.example/page"
                 //ie: "events"
-                loadPage = loadPage.ToLower();
+                // Only the page name is lower-cased: the address after "other," keeps its case.
+                string pageName = splitString.Split(loadPage, ',', 0);
+                loadPage = pageName.ToLower() + loadPage.Substring(pageName.Length);
                 OnNotificationTapped();
             }
         }
@@ -36,6 +38,7 @@ namespace MyJallero_Crossplatform {
                     NavigateToPage(new MainWebviewPage(webpageToOpen));
                 } else {
                     Device.OpenUri(new Uri(webpageToOpen));
+                    NavigateToPage(new MainPage());
                 }
 
             } else if (loadPage == "home") {
@@ -48,6 +51,9 @@ namespace MyJallero_Crossplatform {
                 NavigateToPage(new MainWebviewPage("https://my.portal.example/LunchMenu/"));
             } else if (loadPage == "videos") {
                 NavigateToPage(new VideoPage());
+            } else {
+                // A page name the app does not know opens the main page.
+                NavigateToPage(new MainPage());
             }
         }
         /// <summary>

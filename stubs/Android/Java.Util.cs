@@ -8,20 +8,8 @@ namespace Java.Util
     {
         internal TimeZoneInfo Info { get; private set; }
 
-        /// <summary>Unknown ids give GMT, as Java does.</summary>
-        public static TimeZone GetTimeZone(string id)
-        {
-            TimeZoneInfo info;
-            try
-            {
-                info = id == "GMT" ? TimeZoneInfo.Utc : TimeZoneInfo.FindSystemTimeZoneById(id);
-            }
-            catch (TimeZoneNotFoundException)
-            {
-                info = TimeZoneInfo.Utc;
-            }
-            return new TimeZone { Info = info };
-        }
+        /// <summary>The device's time zone.</summary>
+        public static TimeZone Default => new TimeZone { Info = TimeZoneInfo.Local };
     }
 
     public class Calendar
@@ -36,6 +24,13 @@ namespace Java.Util
             var calendar = new Calendar { zone = zone, second = now.Second, millisecond = now.Millisecond };
             calendar.Set(now.Year, now.Month - 1, now.Day, now.Hour, now.Minute);
             return calendar;
+        }
+
+        /// <summary>All fields back to the start of 1970, the zone kept.</summary>
+        public void Clear()
+        {
+            Set(1970, 0, 1, 0, 0);
+            second = millisecond = 0;
         }
 
         /// <summary>Leaves seconds and milliseconds as they were.</summary>

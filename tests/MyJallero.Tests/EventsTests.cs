@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using MyJallero_Crossplatform;
 using MyJallero_Crossplatform.Data;
+using MyJallero_Crossplatform.Droid;
 using MyJallero_Crossplatform.Views;
 using Newtonsoft.Json;
 using Xamarin.Forms;
@@ -67,9 +68,16 @@ namespace MyJallero.Tests
             Assert.Equal(new[] { "Ends Later Today", "Quiz Night" }, Listed(page).Select(e => e.Title));
             Assert.False(page.FindByName<Label>("lblLoading").IsVisible);
 
-            page.FindByName<ListView>("listView_Normal").SelectedItem = Listed(page)[1];
+            var list = page.FindByName<ListView>("listView_Normal");
+            list.SelectedItem = Listed(page)[1];
             var details = Assert.IsType<EventsWebviewPage>(Phone.Screen);
             Assert.EndsWith("/EventAdmin/Details/Quiz%20Night", Phone.Address(details));
+
+            // Back on the list, the same event opens again.
+            ((MainActivity)Forms.Context).OnBackPressed();
+            Assert.Same(page, Phone.Screen);
+            list.SelectedItem = Listed(page)[1];
+            Assert.IsType<EventsWebviewPage>(Phone.Screen);
         }
 
         [Fact]

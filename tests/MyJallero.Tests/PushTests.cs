@@ -31,11 +31,12 @@ namespace MyJallero.Tests
             Assert.IsType<EventsPage>(Tapped("events"));
             Assert.IsType<VideoPage>(Tapped("videos"));
             Assert.IsType<MainPage>(Tapped("home"));
-            var web = Assert.IsType<MainWebviewPage>(Tapped("other,https://news.example/item"));
-            Assert.Equal("https://news.example/item", Phone.Address(web));
+            Assert.IsType<MainPage>(Tapped("Unknown"));
+            var web = Assert.IsType<MainWebviewPage>(Tapped("Other,https://news.example/News/Item?Id=7A"));
+            Assert.Equal("https://news.example/News/Item?Id=7A", Phone.Address(web));
 
-            Tapped("other,http://news.example/item");
-            Assert.Equal("http://news.example/item", Phone.Browser);
+            Assert.IsType<MainPage>(Tapped("other,http://news.example/Item"));
+            Assert.Equal("http://news.example/Item", Phone.Browser);
 
             // The destination is used once: a later plain start opens the home page.
             Phone.Start();

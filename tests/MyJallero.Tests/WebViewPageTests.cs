@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
-using MyJallero_Crossplatform.Data;
 using MyJallero_Crossplatform.Droid;
 using MyJallero_Crossplatform.Views;
 using Xamarin.Forms;
@@ -75,6 +73,7 @@ namespace MyJallero.Tests
             Phone.Answer = false;
             Assert.False(Phone.FollowLink(page, "https://elsewhere.example/page"));
             Assert.Equal(new[] { "Open Browser" }, Phone.Alerts);
+            Assert.True(addEvent.IsVisible);
             Assert.True(Phone.FollowLink(page, Phone.Address(page)));
             Assert.True(addEvent.IsVisible);
             Assert.True(Phone.FollowLink(page, "https://my.eventportal.example/EventAdmin/Index"));
@@ -102,7 +101,8 @@ namespace MyJallero.Tests
             Assert.False(activity.IsFinishing);
         }
 
-        static long Millis(string utc) => DateTimeOffset.Parse(utc).ToUnixTimeMilliseconds();
+        /// <summary>A time without an offset is read in the machine's (the device's) zone.</summary>
+        static long Millis(string time) => DateTimeOffset.Parse(time).ToUnixTimeMilliseconds();
 
         [Fact]
         public void AddEventOpensTheCalendarEditorFilledIn()
@@ -121,21 +121,8 @@ namespace MyJallero.Tests
             Assert.Equal("Quiz Night", intent.Extras.GetString("title"));
             Assert.Equal("Teams of four", intent.Extras.GetString("description"));
             Assert.Equal("Canteen", intent.Extras.GetString("eventLocation"));
-            // The code subtracts an hour from both times.
-            Assert.InRange((long)intent.Extras.Get("beginTime") - Millis("2027-03-14T13:30:00Z"), 0, 60000);
-            Assert.InRange((long)intent.Extras.Get("endTime") - Millis("2027-03-14T15:00:00Z"), 0, 60000);
-        }
-
-        [Fact]
-        public void AnHourBeforeMidnightRollsBackADay()
-        {
-            Phone.Start();
-            DependencyService.Get<ICustomCalendarEvent>().AddEventToCalendar("Early", "", "",
-                new List<string> { "2027-03-01", "00:15" }, new List<string> { "2027-03-01", "01:15" });
-
-            var intent = Assert.Single(Context.StartedIntents);
-            Assert.InRange((long)intent.Extras.Get("beginTime") - Millis("2027-02-28T23:15:00Z"), 0, 60000);
-            Assert.InRange((long)intent.Extras.Get("endTime") - Millis("2027-03-01T00:15:00Z"), 0, 60000);
+            Assert.Equal(Millis("2027-03-14T14:30:00"), intent.Extras.Get("beginTime"));
+            Assert.Equal(Millis("2027-03-14T16:00:00"), intent.Extras.Get("endTime"));
         }
     }
 }

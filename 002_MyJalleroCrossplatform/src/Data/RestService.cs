@@ -11,6 +11,9 @@ using MyJallero_Crossplatform.Data;
 {
     public class RestService
     {     
+        // One client serves every call, so its connections are reused rather than left open.
+        static readonly HttpClient httpClient = new HttpClient();
+
         /// <summary>
         /// Returns the events from today up to three months ahead, for example 2024-01-15 to
         /// 2024-04-15.
@@ -26,9 +29,6 @@ using MyJallero_Crossplatform.Data;
             currentDate = DateTime.Now;
             currentDate = currentDate.AddMonths(3);
             searchEndDate = currentDate.ToString("yyyy-MM-dd");
-
-            // A new client is made on every call.
-            HttpClient httpClient = new HttpClient();
 
             var response = await httpClient.GetAsync(string.Format("{0}SearchStartDate={1}&SearchEndDate={2}", ProjectVariables.URL_WEB_SERVICE, searchStartDate, searchEndDate));
 

@@ -81,9 +81,7 @@ namespace MyJallero_Crossplatform.Views
                     ddmenu_lunchmenu.FontFamily = ProjectVariables.IOS_FONT_DEMI;
                     ddmenu_Contact.FontFamily = ProjectVariables.IOS_FONT_DEMI;
                     ddmenu_Login.FontFamily = ProjectVariables.IOS_FONT_DEMI;
-                    // Videos is set twice and Home is not set. The same font applies to every
-                    // other menu label.
-                    ddmenu_Videos.FontFamily = ProjectVariables.IOS_FONT_DEMI;
+                    ddmenu_Home.FontFamily = ProjectVariables.IOS_FONT_DEMI;
 
                     copywrite.FontFamily = ProjectVariables.IOS_FONT_DEMI;
                 }
@@ -205,6 +203,10 @@ namespace MyJallero_Crossplatform.Views
         {
             listview.ItemSelected += (sender, e) =>
             {
+                // Clearing the selection below raises this again with no item.
+                if (e.SelectedItem == null)
+                    return;
+
                 // The index is found in ItemsSource and then used on upcomingEvents. This works
                 // only while both refer to the same list.
                 var index = ((List<EventItems>)listview.ItemsSource).IndexOf(e.SelectedItem as EventItems);
@@ -216,7 +218,9 @@ namespace MyJallero_Crossplatform.Views
                 string id = upcomingEvents[index].RowKey;
 
                 // RowKey is passed with spaces encoded as %20, so it can be placed in a URL. No
-                // other characters are encoded.
+                // other characters are encoded. The selection is cleared first, so the same event
+                // opens again when tapped after coming back.
+                listview.SelectedItem = null;
                 Navigation.PushAsync(new EventsWebviewPage(title, description, location, startTime, endTime, ReplaceString(id, " ", "%20")));
             };
         }

@@ -107,8 +107,9 @@ namespace MyJallero_Crossplatform.Views
                 lblLoading.IsVisible = false;
             }
 
-            // Add Event shows only on pages whose URL contains this event's details URL.
-            if (e.Url.Contains(url))
+            // Add Event shows only on pages whose URL contains this event's details URL; a
+            // cancelled link leaves it as it was.
+            else if (e.Url.Contains(url))
             {
                 btnAddEvent.IsVisible = true;
             }
@@ -183,11 +184,11 @@ namespace MyJallero_Crossplatform.Views
             if (width > height)
             {
                 // On iOS in landscape, the top inset is removed and the shared toolbar height is
-                // halved.
+                // half its portrait height of 30.
                 if (Device.OS == TargetPlatform.iOS)
                 {
                     outerStack.Padding = new Thickness(0);
-                    ProjectVariables.TOOLBAR_HEIGHT /= 2;
+                    ProjectVariables.TOOLBAR_HEIGHT = 15;
                     return;
                 }
             }

@@ -195,9 +195,8 @@ namespace MyJallero_Crossplatform.Views {
                 if(Device.OS == TargetPlatform.iOS) {
                     //Clear
                     outerStack.Padding = new Thickness(0);
-                    // This halves the shared value on every landscape allocation and only portrait
-                    // resets it to 30, so two landscape allocations in a row give 30 → 15 → 7.5.
-                    ProjectVariables.TOOLBAR_HEIGHT /= 2;
+                    // Half the portrait height of 30, however often landscape is allocated.
+                    ProjectVariables.TOOLBAR_HEIGHT = 15;
                 }
             } else {
                 //Portrait

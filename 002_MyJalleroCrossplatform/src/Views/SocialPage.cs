@@ -77,7 +77,7 @@ namespace MyJallero_Crossplatform.Views
                     ddmenu_lunchmenu.FontFamily = ProjectVariables.IOS_FONT_DEMI;
                     ddmenu_Contact.FontFamily = ProjectVariables.IOS_FONT_DEMI;
                     ddmenu_Login.FontFamily = ProjectVariables.IOS_FONT_DEMI;
-                    ddmenu_Videos.FontFamily = ProjectVariables.IOS_FONT_DEMI;
+                    ddmenu_Home.FontFamily = ProjectVariables.IOS_FONT_DEMI;
 
                     lbl_events.FontFamily = ProjectVariables.IOS_FONT_BOLD;
                     lbl_social.FontFamily = ProjectVariables.IOS_FONT_BOLD;
