@@ -216,8 +216,8 @@ namespace MyJallero_Crossplatform.Views
         public void OnMenuItemPressed()
         {
             //On feedback section tapped, bubble the click up as a gesture to panel.
-            var login_section_tap = new TapGestureRecognizer();
-            login_section_tap.Command = new Command(async () => {
+            var feedback_section_tap = new TapGestureRecognizer();
+            feedback_section_tap.Command = new Command(async () => {
 
                 //show the loading
                 lblLoading.IsVisible = true;
@@ -228,7 +228,7 @@ namespace MyJallero_Crossplatform.Views
 
                 await Navigation.PushAsync(new MainWebviewPage("https://intranet.example/Home/FeedBack"));
             });
-            btnFeedbackStack.GestureRecognizers.Add(login_section_tap);
+            btnFeedbackStack.GestureRecognizers.Add(feedback_section_tap);
 
             var duty_manager_section_tap = new TapGestureRecognizer();
             duty_manager_section_tap.Command = new Command(async () => {
@@ -241,8 +241,8 @@ namespace MyJallero_Crossplatform.Views
             });
             btnDutyManagerStack.GestureRecognizers.Add(duty_manager_section_tap);
 
-            var vacancies_section_tap = new TapGestureRecognizer();
-            vacancies_section_tap.Command = new Command(async () => {
+            var careers_section_tap = new TapGestureRecognizer();
+            careers_section_tap.Command = new Command(async () => {
 
                 //show the loading
                 lblLoading.IsVisible = true;
@@ -250,7 +250,7 @@ namespace MyJallero_Crossplatform.Views
                 await btnCareers.ScaleTo(1, 50, Easing.CubicIn);
                 await Navigation.PushAsync(new MainWebviewPage("https://intranet.example/Home/MyCareer"));
             });
-            btnCareersStack.GestureRecognizers.Add(vacancies_section_tap);
+            btnCareersStack.GestureRecognizers.Add(careers_section_tap);
         }
 
         /// <summary>

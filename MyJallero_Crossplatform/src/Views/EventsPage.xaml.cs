@@ -240,27 +240,25 @@ namespace MyJallero_Crossplatform.Views
             try
             {
                 var restService = new RestService();
-                // This local shadows the field for the rest of the try block only. After the
-                // block, upcomingEvents means the field, which holds the filtered list.
-                var upcomingEvents = await restService.GetEventItemsAsync();
+                var events = await restService.GetEventItemsAsync();
 
                 // Assigned before filtering. If the fetch throws, the field stays null and the
                 // empty-list message is shown. If a later item throws, the items filtered so far
                 // are still shown.
                 this.upcomingEvents = new List<EventItems>();
 
-                for (int i = 0; i < upcomingEvents.Count; i++)
+                for (int i = 0; i < events.Count; i++)
                 {
                     // EventEndTime is expected to start with "yyyy-MM-dd" before any 'T'. For
                     // example, "2017-03-14T18:00" gives year 2017, month 3, day 14. A value with
                     // fewer than three dash-separated parts or non-numeric parts throws, and the
                     // catch below shows the connection alert.
-                    var eventEndTime = upcomingEvents[i].EventEndTime;
-                    var dateTime = eventEndTime.Split('T')[0].Split('-');
+                    var eventEndTime = events[i].EventEndTime;
+                    var dateParts = eventEndTime.Split('T')[0].Split('-');
 
-                    var year = dateTime[0];
-                    var month = dateTime[1];
-                    var day = dateTime[2];
+                    var year = dateParts[0];
+                    var month = dateParts[1];
+                    var day = dateParts[2];
 
                     // Only the date is kept, at midnight, so the time of day in EventEndTime does
                     // not affect the comparison.
@@ -271,7 +269,7 @@ namespace MyJallero_Crossplatform.Views
                     // today is kept.
                     if (DateTime.Compare(date, todayDate) >= 0)
                     {
-                        this.upcomingEvents.Add(upcomingEvents[i]);
+                        this.upcomingEvents.Add(events[i]);
                     }
                 }
             }

@@ -43,13 +43,13 @@ namespace MyJallero_Crossplatform.Views
             webview = new CustomWebView {HeightRequest = 2000, WidthRequest = 2000};
 
             outerStack = new StackLayout { VerticalOptions = LayoutOptions.StartAndExpand, Orientation = StackOrientation.Vertical};
-            StackLayout layoutCredentials = new StackLayout { Padding = 5, VerticalOptions = LayoutOptions.EndAndExpand, Orientation = StackOrientation.Horizontal };
+            StackLayout innerStack = new StackLayout { Padding = 5, VerticalOptions = LayoutOptions.EndAndExpand, Orientation = StackOrientation.Horizontal };
 
             outerStack.Children.Add(webview);
-            layoutCredentials.Children.Add(btnBack);
-            layoutCredentials.Children.Add(lblLoading);
-            layoutCredentials.Children.Add(btnAddEvent);
-            outerStack.Children.Add(layoutCredentials);
+            innerStack.Children.Add(btnBack);
+            innerStack.Children.Add(lblLoading);
+            innerStack.Children.Add(btnAddEvent);
+            outerStack.Children.Add(innerStack);
             LoadWebpage();
             OnToolbarItemPressed();
             Content = outerStack;

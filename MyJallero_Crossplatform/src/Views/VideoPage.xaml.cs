@@ -22,33 +22,33 @@ namespace MyJallero_Crossplatform.Views
 			menuAnimations = new MenuAnimations();
 			dropdownStack.BackgroundColor = ProjectVariables.DROPDOWN_MENU_COLOR;
 			//setup tapGesture for each label in drop down menu
-			var tap = new TapGestureRecognizer();
-			tap.Tapped += On_ddHome_Tapped;
-			ddmenu_Home.GestureRecognizers.Add (tap);
+			var homeTap = new TapGestureRecognizer();
+			homeTap.Tapped += On_ddHome_Tapped;
+			ddmenu_Home.GestureRecognizers.Add (homeTap);
 
-			var tap2 = new TapGestureRecognizer();
-			tap2.Tapped += On_ddSocial_Tapped;
-			ddmenu_Social.GestureRecognizers.Add (tap2);
+			var socialTap = new TapGestureRecognizer();
+			socialTap.Tapped += On_ddSocial_Tapped;
+			ddmenu_Social.GestureRecognizers.Add (socialTap);
 
-			var tap3 = new TapGestureRecognizer();
-			tap3.Tapped += On_ddLunchMenu_Tapped;
-			ddmenu_lunchmenu.GestureRecognizers.Add (tap3);
+			var lunchMenuTap = new TapGestureRecognizer();
+			lunchMenuTap.Tapped += On_ddLunchMenu_Tapped;
+			ddmenu_lunchmenu.GestureRecognizers.Add (lunchMenuTap);
 
-			var tap4 = new TapGestureRecognizer();
-			tap4.Tapped += On_ddSchedule_Tapped;
-			ddmenu_MySchedule.GestureRecognizers.Add (tap4);
+			var scheduleTap = new TapGestureRecognizer();
+			scheduleTap.Tapped += On_ddSchedule_Tapped;
+			ddmenu_MySchedule.GestureRecognizers.Add (scheduleTap);
 
-			var tap5 = new TapGestureRecognizer();
-			tap5.Tapped += On_ddContact_Tapped;
-			ddmenu_Contact.GestureRecognizers.Add (tap5);
+			var contactTap = new TapGestureRecognizer();
+			contactTap.Tapped += On_ddContact_Tapped;
+			ddmenu_Contact.GestureRecognizers.Add (contactTap);
 
-			var tap6 = new TapGestureRecognizer();
-			tap6.Tapped += On_ddVideos_Tapped;
-			ddmenu_Videos.GestureRecognizers.Add (tap6);
+			var videoTap = new TapGestureRecognizer();
+			videoTap.Tapped += On_ddVideos_Tapped;
+			ddmenu_Videos.GestureRecognizers.Add (videoTap);
 
-			var tap7 = new TapGestureRecognizer();
-			tap7.Tapped += On_ddLogin_Tapped;
-			ddmenu_Login.GestureRecognizers.Add (tap7);
+			var loginTap = new TapGestureRecognizer();
+			loginTap.Tapped += On_ddLogin_Tapped;
+			ddmenu_Login.GestureRecognizers.Add (loginTap);
 
 
 			//setup the toolbar menu up
