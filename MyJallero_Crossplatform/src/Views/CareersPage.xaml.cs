@@ -63,7 +63,7 @@ namespace MyJallero_Crossplatform.Views {
             // recognizer and open the browser twice per tap.
             OnMenuItemPressed();
 
-            copywrite.Text = "© 2016 - Jallero. v1.3.0.1.";
+            copywrite.Text = ProjectVariables.COPYRIGHT;
         }
 
         protected override async void OnAppearing() {

@@ -99,7 +99,7 @@ namespace MyJallero_Crossplatform.Views
             OnMenuItemPressed();
 
 
-            copywrite.Text = "© 2016 - Jallero. v1.3.0.1.";
+            copywrite.Text = ProjectVariables.COPYRIGHT;
         }
 
         protected override async void OnAppearing()

@@ -97,7 +97,7 @@ namespace MyJallero_Crossplatform.Views
             OnMenuItemPressed();
 
             //Set copywrite version:
-            copywrite.Text = "© 2016 - Jallero. v1.3.0.1.";
+            copywrite.Text = ProjectVariables.COPYRIGHT;
         }
 
         /// <summary>

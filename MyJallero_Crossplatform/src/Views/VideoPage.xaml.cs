@@ -87,7 +87,7 @@ namespace MyJallero_Crossplatform.Views
 			// tile, so a second call would make one tap navigate more than once.
 			OnMenuItemPressed();
 
-			copywrite.Text = "© 2016 - Jallero. v1.3.0.1.";
+			copywrite.Text = ProjectVariables.COPYRIGHT;
 		}//constructor
 
 
