@@ -52,18 +52,16 @@ namespace MyJallero_Crossplatform.Droid
 
             // Java's Calendar counts months from zero, so March (3) is passed as 2.
             this.startMonth = this.startMonth - 1; // Android API problem
-            var startDateMonth = this.startMonth;
 
             this.endMonth = this.endMonth - 1; // Android API problem
-            var endDateMonth = this.endMonth;
 
             // Cleared first, as Set leaves the current time's seconds and milliseconds.
             calenderStartTime.Clear();
-            calenderStartTime.Set(startYear, startDateMonth, startDay, startHours, startMinutes);
+            calenderStartTime.Set(startYear, startMonth, startDay, startHours, startMinutes);
             long startTime = calenderStartTime.TimeInMillis;
 
             calenderEndTime.Clear();
-            calenderEndTime.Set(endYear, endDateMonth, endDay, endHours, endMinutes);
+            calenderEndTime.Set(endYear, endMonth, endDay, endHours, endMinutes);
             long endTime = calenderEndTime.TimeInMillis;
 
             // Event item type plus the extras below are what the calendar editor reads to prefill

@@ -50,9 +50,7 @@ namespace MyJallero_Crossplatform.Droid
         /// </summary>
         private int ConvertPixelsToDp(float pixelValue)
         {
-           
-                var dp = (int)(pixelValue / Resources.DisplayMetrics.Density);
-                return dp;
+            return (int)(pixelValue / Resources.DisplayMetrics.Density);
         }
     }
 }

@@ -5,8 +5,6 @@ using System.Threading.Tasks;
 
 using Newtonsoft.Json;
 
-using MyJallero_Crossplatform.Data;
-
  namespace MyJallero_Crossplatform.Data
 {
     public class RestService
@@ -20,23 +18,14 @@ using MyJallero_Crossplatform.Data;
         /// </summary>
         public async Task<List<EventItems>> GetEventItemsAsync()
         {
-            string searchStartDate;
-            string searchEndDate;
-
             DateTime currentDate = DateTime.Now;
-            searchStartDate = currentDate.ToString("yyyy-MM-dd");
-
-            currentDate = DateTime.Now;
-            currentDate = currentDate.AddMonths(3);
-            searchEndDate = currentDate.ToString("yyyy-MM-dd");
+            string searchStartDate = currentDate.ToString("yyyy-MM-dd");
+            string searchEndDate = currentDate.AddMonths(3).ToString("yyyy-MM-dd");
 
             var response = await httpClient.GetAsync(string.Format("{0}SearchStartDate={1}&SearchEndDate={2}", ProjectVariables.URL_WEB_SERVICE, searchStartDate, searchEndDate));
 
-            // Blocks on .Result after the await; the HTTP status is not checked before the body is
-            // parsed.
-            var events = JsonConvert.DeserializeObject<EventItems.RootObject>(response.Content.ReadAsStringAsync().Result.ToString()).events;
-
-            return events;
+            // The HTTP status is not checked before the body is parsed.
+            return JsonConvert.DeserializeObject<EventItems.RootObject>(await response.Content.ReadAsStringAsync()).events;
         }
     }
 }

@@ -93,7 +93,7 @@ namespace MyJallero_Crossplatform.Views
                 // the web view at that await, and the web view reads Cancel then.
                 e.Cancel = true;
                 if (await DisplayAlert("Open Browser", "Do you want to open\n" + e.Url + "\nin external browser?", "Yes", "No") == true)
-                    Device.OpenUri(new System.Uri(String.Format(e.Url)));
+                    Device.OpenUri(new Uri(e.Url));
                 // A cancelled navigation is never followed by Navigated, so the loading label is
                 // hidden here.
                 lblLoading.IsVisible = false;
@@ -103,7 +103,7 @@ namespace MyJallero_Crossplatform.Views
             {
                 e.Cancel = true;
                 if (await DisplayAlert("Open Browser", "Do you want to open\n" + e.Url + "\nin external browser?", "Yes", "No") == true)
-                    Device.OpenUri(new System.Uri(String.Format(e.Url)));
+                    Device.OpenUri(new Uri(e.Url));
                 lblLoading.IsVisible = false;
             }
 

@@ -118,7 +118,7 @@ namespace MyJallero_Crossplatform.Views {
                 if (Device.Idiom == TargetIdiom.Phone) {
                     bool response = await DisplayAlert("Outbound Call", "Are you sure you want to call this number?", "Yes", "No");
                     if (response) {
-                        Device.OpenUri(new Uri(String.Format(e.Url)));
+                        Device.OpenUri(new Uri(e.Url));
                     }
 
                     lblLoading.IsVisible = false;
@@ -133,7 +133,7 @@ namespace MyJallero_Crossplatform.Views {
 
                 bool response = await DisplayAlert("Open Browser", "Do you want to open\n" + e.Url + "\nin external browser?", "Yes", "No");
                 if (response) {
-                    Device.OpenUri(new Uri(String.Format(e.Url)));
+                    Device.OpenUri(new Uri(e.Url));
                 }
 
                 lblLoading.IsVisible = false;
