@@ -10,8 +10,7 @@ namespace MyJallero_Crossplatform.Services
         /// </summary>
         public string Split(string stringToBeSplit, char splitAt, int index)
         {
-            string[] splitArray = stringToBeSplit.Split(splitAt);
-            return splitArray[index];
+            return stringToBeSplit.Split(splitAt)[index];
         }
     }
 }

@@ -52,7 +52,7 @@ namespace MyJallero_Crossplatform.Views {
             ddmenu_Login.GestureRecognizers.Add(loginTap);
 
             ToolbarItems.Add(new ToolbarItem {
-                Icon = new FileImageSource { File = "menuBtn.png" },
+                Icon = "menuBtn.png",
                 Order = ToolbarItemOrder.Primary,
                 Command = new Command(() => {
                     dropdownStack.IsVisible = !dropdownStack.IsVisible;
